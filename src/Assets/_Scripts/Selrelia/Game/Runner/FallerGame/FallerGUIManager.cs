@@ -1,0 +1,14 @@
+public class FallerGUIManager
+{
+    #region ClassLifeCycles
+    public FallerGUIManager()
+    {
+    }
+    #endregion
+
+    #region API
+    public void DeInit()
+    {
+    }
+    #endregion
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FallerPlayerAnimationManager
+{
+    #region ClassLifeCycles
+    public FallerPlayerAnimationManager()
+    {
+    }
+    #endregion
+}
