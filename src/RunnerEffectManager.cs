@@ -163,7 +163,7 @@ public class RunnerEffectManager : MonoBehaviour
     {
         switch (bonusType)
         {
-            case Enumerators.BonusType.HoneyPot:
+            case Enumerators.BonusType.HoneyPotRune:
                 
                 break;
 
@@ -196,7 +196,7 @@ public class RunnerEffectManager : MonoBehaviour
     {
         switch (bonusType)
         {
-            case Enumerators.BonusType.HoneyPot:
+            case Enumerators.BonusType.HoneyPotRune:
                 
                 break;
 

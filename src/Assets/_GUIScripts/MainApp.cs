@@ -95,6 +95,7 @@ public class MainApp : MonoBehaviour
 			}
 		}
 		
+		if(Config.IsDevelop) DebugInput.CheckUserInput();
 		if(!_loading)
 		{
 			AppUIManager.UpdateScreen();

@@ -143,7 +143,8 @@ public static class Enumerators
     public enum RunnerHorrorElement : int
     {
         Werewolf = 0,
-        Witch = 1
+        Witch = 1,
+        Count
     }
 
     [Flags]
@@ -386,7 +387,14 @@ public static class Enumerators
         WolfGrawl1 = 66,
         WolfGrawl2 = 66,
         WolfGrawl3 = 66,
-        WolfGrawl4 = 66
+        WolfGrawl4 = 66,
+
+        WitchAttack1 = 68,
+        WitchAttack2 = 69,
+        WitchAttack3 = 70,
+
+        AttackHeart1 = 71,
+        AttackHeart2 = 72
     }
 
     public enum SoundState

@@ -60,7 +60,7 @@ public class RunnerRandomizer
 		_minIntevalIndex = 0;
 		_minInterval = RunnerConfig.DefaultInterval;
 
-		int temp = (int)Enumerators.SectionTheme.Trees;
+		int temp = (int)Enumerators.SectionTheme.Forest;
 		RunnerConfig.NextTheme = (Enumerators.SectionTheme)temp;
 		RunnerConfig.PreviousTheme = (Enumerators.SectionTheme)temp;
 		RunnerConfig.CurrentTheme = (Enumerators.SectionTheme)temp;

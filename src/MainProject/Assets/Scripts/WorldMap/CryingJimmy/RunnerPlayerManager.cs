@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using System.Diagnostics;
 using System.Xml.Linq;
-using GameModeEnums;
 
 public class RunnerPlayerManager
 {

@@ -102,7 +102,7 @@ public class RunnerGameUI : IUIScreen
                 MainApp.SoundManager.RemoveAllSounds();
                 MainApp.StateManager.ChangeApplicationState((Enumerators.ApplicationState)((int)e.Value));
             } 
-            else if (e.ReturnType == Enumerators.PopupReturnType.Closed) 
+            else if (e.ReturnType == Enumerators.PopupReturnType.None) 
             {
                 MainApp.SoundManager.ResumeAllSounds();
                 MainApp.SoundManager.FadeBackground(Enumerators.SoundCode.BackgroundGameplay, false, 1f, -1f);

@@ -30,7 +30,7 @@ public class SpecialEffectsActivityManager
     {
         for(int i = effectList.Count - 1; i >= 0; i--)
         {
-            if(effectList[i].CounterType == Enumerators.SpecialEffectCounterType.None)
+            if(effectList[i].CounterType == Enumerators.SpecialEffectCounterType.RemoveOnCall)
             {
                 continue;
             }

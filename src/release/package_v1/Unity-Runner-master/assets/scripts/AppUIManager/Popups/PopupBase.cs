@@ -1,5 +1,5 @@
 using System.Collections;
-using Enumerators;
+using static Enumerators;
 using UnityEngine;
 
 public abstract class PopupBase : MonoBehaviour

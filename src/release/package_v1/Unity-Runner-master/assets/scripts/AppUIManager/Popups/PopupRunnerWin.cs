@@ -1,5 +1,5 @@
 using UnityEngine;
-using Enumerators;
+using static Enumerators;
 
 public class PopupRunnerWin : PopupBase
 {

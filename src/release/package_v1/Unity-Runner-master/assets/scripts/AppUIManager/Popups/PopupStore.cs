@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Enumerators;
+using static Enumerators;
 
 public class PopupStore : PopupBase
 {

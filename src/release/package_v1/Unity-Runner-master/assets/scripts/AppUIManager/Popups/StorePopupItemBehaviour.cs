@@ -1,4 +1,4 @@
-using Enumerators;
+using static Enumerators;
 using UnityEngine;
 
 public class StorePopupItemBehaviour : MonoBehaviour

@@ -1,0 +1,6 @@
+public interface IStateManager
+{
+    Enumerators.ApplicationState State { get; set; }
+
+    void ChangeApplicationState(Enumerators.ApplicationState state);
+}

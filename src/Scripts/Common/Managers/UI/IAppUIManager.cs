@@ -1,0 +1,10 @@
+public interface IAppUIManager
+{
+    IUIScreen currentScreen { get; }
+
+    void ApplicationStart();
+    void ChangeScreen();
+    void UpdateScreen();
+    void Pause();
+    void DeInitCurrentScreen();
+}

@@ -1,0 +1,7 @@
+public interface IUIScreen
+{
+    void Init();
+    void DeInit();
+    void UpdateScreen();
+    void Pause();
+}

@@ -1,0 +1,19 @@
+// Stand-in for NoiseEffect, the film-grain image effect of Unity's standard assets: a component that keeps the
+// settings ComicsUI gives it; nothing is drawn.
+using UnityEngine;
+
+public class NoiseEffect : MonoBehaviour
+{
+    public bool monochrome = true;
+    public float grainIntensityMin = 0.1f;
+    public float grainIntensityMax = 0.2f;
+    public float grainSize = 2.0f;
+    public float scratchIntensityMin = 0.05f;
+    public float scratchIntensityMax = 0.25f;
+    public float scratchFPS = 10.0f;
+    public float scratchJitter = 0.01f;
+    public Texture grainTexture;
+    public Texture scratchTexture;
+    public Shader shaderRGB;
+    public Shader shaderYUV;
+}
