@@ -126,7 +126,7 @@ public static class Make
     /// <summary>A Renderer with one material (what the fireball burn swaps).</summary>
     public static Renderer WithRenderer(GameObject go)
     {
-        Renderer r = go.AddComponent<MeshRenderer>();
+        Renderer r = go.AddComponent<Renderer>();
         r.material = new Material();
         return r;
     }

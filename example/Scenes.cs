@@ -240,7 +240,7 @@ public static class Scenes
         foreach (string s in new[] { "_music", "_sound", "_horror" })
         {
             Make.Field<UILabel>(settings, s + "On").color = Color.white;
-            Make.Field<UILabel>(settings, s + "Off").color = Color.gray;
+            Make.Field<UILabel>(settings, s + "Off").color = Color.black;
         }
         return root;
     }

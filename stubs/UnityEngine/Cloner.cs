@@ -43,7 +43,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.active = source.active;
             map[source] = copy;
             map[source.transform] = copy.transform;

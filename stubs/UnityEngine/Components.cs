@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float depth;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = Color.black;
 
@@ -157,19 +156,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Texture mainTexture;
-        public Color color = Color.white;
-
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            color = source.color;
-        }
     }
 
     public class TextAsset : Object
@@ -194,51 +181,27 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+        public Mesh mesh;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material[] sharedMaterials = new Material[0];
-        public Material sharedMaterial
-        {
-            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
-            set { sharedMaterials = new Material[] { value }; }
-        }
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public Material[] materials { get { return (Material[])sharedMaterials.Clone(); } set { sharedMaterials = (Material[])value.Clone(); } }
+        Material[] _materials = new Material[1];
+        public Material material { get { return _materials[0]; } set { _materials = new Material[] { value }; } }
+        public Material[] materials { get { return (Material[])_materials.Clone(); } set { _materials = (Material[])value.Clone(); } }
     }
 
-    public class MeshRenderer : Renderer { }
-
+    // bakes the pose of a skinned mesh; with nothing drawn there is no pose: an empty mesh
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh;
-        public void BakeMesh(Mesh mesh)
-        {
-            mesh.vertices = sharedMesh == null ? new Vector3[0] : sharedMesh.vertices;
-        }
+        public void BakeMesh(Mesh mesh) { mesh.vertices = new Vector3[0]; }
     }
 
     public class LineRenderer : Renderer
     {
-        public readonly List<Vector3> positions = new List<Vector3>();
-        public void SetVertexCount(int count)
-        {
-            while (positions.Count < count)
-                positions.Add(Vector3.zero);
-            if (positions.Count > count)
-                positions.RemoveRange(count, positions.Count - count);
-        }
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index >= positions.Count)
-                SetVertexCount(index + 1);
-            positions[index] = position;
-        }
-        public void SetWidth(float start, float end) { }
+        readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
+        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
     }
 
     public class AnimationState
@@ -270,7 +233,6 @@ namespace UnityEngine
             playing = animation;
             return true;
         }
-        public void Stop() { playing = null; }
     }
 
     public class Animator : Behaviour
@@ -287,10 +249,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return get<bool>(name); }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return get<float>(name); }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return get<int>(name); }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters[name] = false; }
     }
 
     public class AudioClip : Object
@@ -311,10 +269,7 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public float time;
         public bool isPlaying { get; private set; }
 
@@ -332,18 +287,11 @@ namespace UnityEngine
             paused = isPlaying;
             isPlaying = false;
         }
-        public void UnPause()
-        {
-            if (paused)
-                Play();
-        }
         public void Stop()
         {
             isPlaying = paused = false;
             time = 0;
         }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         internal static void AdvanceAll(float step)
         {
@@ -365,30 +313,16 @@ namespace UnityEngine
         }
     }
 
-    public static class AudioListener
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
-
     public static class RenderSettings
     {
-        public static bool fog;
-        public static Color fogColor;
         public static float fogStartDistance;
         public static float fogEndDistance = 300f;
     }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
-
     public static class Handheld
     {
         public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
-        public static bool PlayFullScreenMovie(string path) { return PlayFullScreenMovie(path, Color.black); }
-        public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full); }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit); }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        public static bool PlayFullScreenMovie(string path)
         {
             Debug.Log("Handheld.PlayFullScreenMovie: " + path);
             return true;

@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -36,7 +35,6 @@ namespace UnityEngine
 
         public static readonly List<string> Logs = new List<string>();
         public static bool QuitRequested { get; private set; }
-        public static Vector3 Acceleration { get { return Input.accelerationValue; } set { Input.accelerationValue = value; } }
         public static IEnumerable<GameObject> SceneObjects { get { return sceneObjects.Where(go => !go.destroyed).ToArray(); } }
 
         public static string PersistentDataPath
@@ -80,7 +78,6 @@ namespace UnityEngine
             sceneObjects.Clear();
             assetObjects.Clear();
             destroyQueue.Clear();
-            delayedDestroys.Clear();
             coroutines.Clear();
             invokes.Clear();
             scenes.Clear();
@@ -170,13 +167,6 @@ namespace UnityEngine
                     invokes.Remove(i);
                     if (i.owner)
                         Call(i.owner, i.method, null, false);
-                }
-
-            foreach (KeyValuePair<Object, float> d in delayedDestroys.ToArray())
-                if (Time.time >= d.Value - 1E-05f)
-                {
-                    delayedDestroys.Remove(d);
-                    Object.Destroy(d.Key);
                 }
 
             runCoroutines();
@@ -302,11 +292,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines)
                 if (!c.done && c.owner.gameObject != null && !c.owner.gameObject.activeInHierarchy)
                     c.done = true;
-        }
-
-        internal static void DestroyLater(Object obj, float t)
-        {
-            delayedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
 
         internal static void DestroyNow(Object o)

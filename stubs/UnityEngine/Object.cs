@@ -25,23 +25,16 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !isNull(o); }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public int GetInstanceID() { return GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
-            if (isNull(obj))
-                return;
-            if (t > 0)
-                Engine.DestroyLater(obj, t);
-            else if (!obj.pendingDestroy)
+            if (!isNull(obj) && !obj.pendingDestroy)
             {
                 obj.pendingDestroy = true;
                 Engine.destroyQueue.Add(obj);
             }
         }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -65,23 +58,6 @@ namespace UnityEngine
             copy.name = name + "(Clone)";
             return copy;
         }
-
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (GameObject go in Engine.sceneObjects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy)
-                    continue;
-                if (go is T)
-                    found.Add(go as T);
-                foreach (Component c in go.components)
-                    if (c is T && !c.destroyed)
-                        found.Add(c as T);
-            }
-            return found.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -90,11 +66,9 @@ namespace UnityEngine
         internal bool active = true;
         internal bool kept;
         internal bool asset;
-        internal bool loadedWhileBuilding;
         Transform _transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -112,7 +86,6 @@ namespace UnityEngine
 
         public Transform transform { get { return _transform; } }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
             get
@@ -164,21 +137,6 @@ namespace UnityEngine
         {
             return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         }
-        public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>().FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class
-        {
-            List<T> found = new List<T>();
-            collect(this, found, includeInactive);
-            return found.ToArray();
-        }
-        static void collect<T>(GameObject go, List<T> found, bool includeInactive) where T : class
-        {
-            if (!includeInactive && !go.activeInHierarchy)
-                return;
-            found.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go.transform.children.ToArray())
-                collect(child.gameObject, found, includeInactive);
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)
@@ -201,14 +159,6 @@ namespace UnityEngine
                     return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.sceneObjects)
-                if (!go.destroyed && go.tag == tag && go.activeInHierarchy)
-                    return go;
-            return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -226,9 +176,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return gameObjectInternal.GetComponent(type); }
         public T GetComponent<T>() where T : class { return gameObjectInternal.GetComponent<T>(); }
-        public T[] GetComponents<T>() where T : class { return gameObjectInternal.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() where T : class { return gameObjectInternal.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return gameObjectInternal.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { gameObjectInternal.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObjectInternal.SendMessage(methodName, value); }
 

@@ -33,14 +33,9 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
     }
 
     public static class Input
@@ -50,7 +45,6 @@ namespace UnityEngine
         internal static Vector3 mousePositionValue;
         internal static Vector3 accelerationValue;
 
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseHeld[button]; }
@@ -59,8 +53,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return mousePositionValue; } }
         public static Vector3 acceleration { get { return accelerationValue; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
 
         internal static void NewFrame()
         {
@@ -102,7 +94,6 @@ namespace UnityEngine
         internal static string loadedLevelNameValue = "";
 
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
-        public static bool isEditor { get { return true; } }
         public static string dataPath { get { return Engine.DataPath; } }
         public static string persistentDataPath { get { return Engine.PersistentDataPath; } }
         public static string loadedLevelName { get { return loadedLevelNameValue; } }
@@ -151,8 +142,6 @@ namespace UnityEngine
         }
         public static void Log(object message) { write("Log", message); }
         public static void Log(object message, Object context) { write("Log", message); }
-        public static void LogWarning(object message) { write("Warning", message); }
-        public static void LogWarning(object message, Object context) { write("Warning", message); }
         public static void LogError(object message) { write("Error", message); }
         public static void LogError(object message, Object context) { write("Error", message); }
         public static void LogException(Exception exception) { write("Exception", exception); }
@@ -160,15 +149,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
 
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 

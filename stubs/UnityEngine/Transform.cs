@@ -26,8 +26,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 pos = position, euler = eulerAngles, scale = lossyScale;
             if (parentInternal != null)
@@ -78,11 +77,6 @@ namespace UnityEngine
             return current;
         }
         public Transform FindChild(string name) { return Find(name); }
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-                child.parent = null;
-        }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         // world matrix: rotation-scale part m (3x3, row major) and translation t
@@ -218,8 +212,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward { get { return Rotate(worldRotation(), Vector3.forward); } }
-        public Vector3 right { get { return Rotate(worldRotation(), Vector3.right); } }
-        public Vector3 up { get { return Rotate(worldRotation(), Vector3.up); } }
 
         public Vector3 TransformPoint(Vector3 v) { return world().Apply(v); }
         public Vector3 InverseTransformPoint(Vector3 v)
@@ -233,17 +225,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            float[,] r = Euler(eulers);
-            if (relativeTo == Space.Self)
-                _localEuler = ToEuler(Mul(Euler(_localEuler), r));
-            else
-                eulerAngles = ToEuler(Mul(r, worldRotation()));
         }
     }
 }
