@@ -74,7 +74,7 @@ public static class Scenes
         // scene objects the code reaches through SceneResourcesHolder
         GameObject player = Make.Obj("RunnerPlayer");
         player.AddComponent<Animator>();
-        GameObject head = Make.Obj("m_head", player.transform, new Vector3(0, 0.01f, 0));
+        GameObject head = Make.Obj("m_head", player.transform, new Vector3(0, 0.003f, 0));
         GameObject dogs = Make.Obj("HellDogs", null, new Vector3(0, 0, -RunnerConfig.HellDogsDistance));
         dogs.AddComponent<HellDogs>();
         for (int i = 1; i <= 3; i++)

@@ -375,8 +375,6 @@ public class RunnerSceneGUIManager {
 
             case Enumerators.BuyableRuneType.HoneyPotRune:
                 MainApp.SoundManager.PlaySound(Enumerators.SoundCode.CandyPackUp, 1f);
-                RunnerConfig.CollectedHoneyDrops += (int)RunesUpgradeValues.GetCurrentRuneValue(Enumerators.BuyableRuneType.HoneyPotRune);
-                this._honeyProgressBar.Count = RunnerConfig.CollectedHoneyDrops;
                 break;
 
             case Enumerators.BuyableRuneType.CandleRune:

@@ -71,7 +71,7 @@ public class SoundManager : MonoBehaviour
             StartCoroutine(fadeRoutine(_backSource, 0f, time, ignoreTimeScale, true));
         }
 
-        StartCoroutine(fadeRoutine(startBackground(code, 0f), musicVolume(volume), time, ignoreTimeScale, false));
+        StartCoroutine(fadeRoutine(startBackground(code, 0f), volume, time, ignoreTimeScale, false));
     }
 
     public void StopBackground()
@@ -166,7 +166,8 @@ public class SoundManager : MonoBehaviour
         return _backSource;
     }
 
-    private IEnumerator fadeRoutine(AudioSource source, float volumeTo, float time, bool ignoreTimeScale, bool destroyAtEnd)
+    // fades out to silence, or in to the music volume as it is at each step (the settings may change it)
+    private IEnumerator fadeRoutine(AudioSource source, float volume, float time, bool ignoreTimeScale, bool fadeOut)
     {
         float volumeFrom = source.volume;
         float startTime = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
@@ -182,10 +183,10 @@ public class SoundManager : MonoBehaviour
             }
 
             progress = ((ignoreTimeScale ? Time.realtimeSinceStartup : Time.time) - startTime) / time;
-            source.volume = Mathf.Lerp(volumeFrom, volumeTo, progress);
+            source.volume = Mathf.Lerp(volumeFrom, fadeOut ? 0f : musicVolume(volume), progress);
         }
 
-        if (destroyAtEnd)
+        if (fadeOut)
         {
             Destroy(source.gameObject);
         }

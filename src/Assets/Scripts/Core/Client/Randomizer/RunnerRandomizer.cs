@@ -730,7 +730,7 @@ public class RunnerRandomizer
 		break;
 
 		case Enumerators.SectionObstacleType.Jaw:
-			info.Line = UnityEngine.Random.Range(-RunnerConfig.LineCount/2, RunnerConfig.LineCount/2);
+			info.Line = UnityEngine.Random.Range(-RunnerConfig.LineCount/2, RunnerConfig.LineCount/2 + 1);
 			info.Size = 1;
 			if(info.Line == 0)
 				info.TypeFlag = Enumerators.ObstacleCompatibilityFlag.Down_Middle;
