@@ -82,16 +82,10 @@ public static class Host
                     Frames(1);
                     return null;
                 case "click":
-                    Engine.PressMouse(0, Centre);
-                    Frames(1);
-                    Engine.ReleaseMouse(0);
-                    Frames(1);
+                    Click(0);
                     return null;
                 case "shake":
-                    Engine.PressMouse(1, Centre);
-                    Frames(1);
-                    Engine.ReleaseMouse(1);
-                    Frames(1);
+                    Click(1);
                     return null;
                 case "key":
                     KeyCode key;
@@ -110,6 +104,15 @@ public static class Host
         {
             return "bad number in: " + line;
         }
+    }
+
+    /// <summary>A button down and up at the centre, a frame each.</summary>
+    static void Click(int button)
+    {
+        Engine.PressMouse(button, Centre);
+        Frames(1);
+        Engine.ReleaseMouse(button);
+        Frames(1);
     }
 
     static void Frames(int n)

@@ -145,13 +145,6 @@ namespace UnityEngine
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
         public void Apply() { }
-
-        internal override Object CloneAsset()
-        {
-            Texture2D copy = (Texture2D)base.CloneAsset();
-            copy.pixels = (Color[])pixels.Clone();
-            return copy;
-        }
     }
 
     public class Material : Object
@@ -226,7 +219,6 @@ namespace UnityEngine
             }
         }
         public bool isPlaying { get { return playing != null; } }
-        public bool IsPlaying(string name) { return playing == name; }
         public bool Play() { playing = ""; return true; }
         public bool Play(string animation)
         {

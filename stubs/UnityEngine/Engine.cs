@@ -171,10 +171,6 @@ namespace UnityEngine
 
             runCoroutines();
 
-            foreach (MonoBehaviour b in behaviours())
-                if (b.started && b.enabled && live(b))
-                    Call(b, "LateUpdate", null, false);
-
             inEndOfFrame = true;
             runCoroutines();
             inEndOfFrame = false;

@@ -43,14 +43,6 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-        public static Object Instantiate(Object original, Vector3 position)
-        {
-            Object copy = Cloner.Clone(original);
-            GameObject go = copy as GameObject ?? (copy as Component).gameObject;
-            go.transform.position = position;
-            return copy;
-        }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
         internal virtual Object CloneAsset()
         {

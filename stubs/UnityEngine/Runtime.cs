@@ -117,19 +117,11 @@ namespace UnityEngine
             string file = Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault();
             return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static Object Load(string path, Type type)
-        {
-            Object asset = Load(path);
-            return type.IsInstanceOfType(asset) ? asset : null;
-        }
-        public static Object[] LoadAll(string path)
+        public static T[] LoadAll<T>(string path) where T : Object
         {
             string prefix = path.TrimEnd('/') + "/";
-            return Engine.assets.Where(a => a.Key.StartsWith(prefix)).OrderBy(a => a.Key, StringComparer.Ordinal).Select(a => a.Value).ToArray();
+            return Engine.assets.Where(a => a.Key.StartsWith(prefix)).OrderBy(a => a.Key, StringComparer.Ordinal).Select(a => a.Value).OfType<T>().ToArray();
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path).OfType<T>().ToArray(); }
-        public static Object[] LoadAll(string path, Type type) { return LoadAll(path).Where(type.IsInstanceOfType).ToArray(); }
     }
 
     public static class Debug
