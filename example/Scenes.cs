@@ -177,7 +177,7 @@ public static class Scenes
 
         foreach (string name in Enum.GetNames(typeof(Enumerators.SoundCode)))
         {
-            float seconds = name == "BackgroundComicsIntro" ? 60f : 1f;
+            float seconds = name == "BackgroundComicsIntro" || name == "BackgroundGameplay" ? 60f : 1f;   // the two comics musics outlast their slides
             Engine.RegisterAsset("Sounds/" + name, new AudioClip(name, seconds));
         }
 

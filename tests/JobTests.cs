@@ -1,4 +1,5 @@
 // One test per job of the game (issue 9), each going through the game as the host runs it.
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -476,9 +477,18 @@ public class JobTests
             Assert.Equal(0.05f, RunnerConfig.PlayerStartSpeed);
             Game.Do("tap StoreButton", "wait 1.5");
             Assert.Equal("33", Game.Label("BuyPriceLabel"));
+
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();   // a device whose decimal separator is a comma
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = " ";
+            CultureInfo.CurrentCulture = comma;
+            new RunnerConfigParser();
+            Assert.Equal(0.05f, RunnerConfig.PlayerStartSpeed);
+            Assert.Equal(5.12f, ComicsConfig.SlideDelays[0]);
         }
         finally
         {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.DataPath = original;
             RunnerConfig.PlayerStartSpeed = 0.04f;
             RunnerConfig.FireBallRuneCost = 10;
@@ -497,12 +507,22 @@ public class JobTests
         Game.Until(() => music.time >= 5.2f);
         Assert.Equal("Slide0", Game.Find("SlideTexture").GetComponent<UITexture>().mainTexture.name);
         Game.Until(() => music.time >= 7.1f);
-        Assert.Equal("Slide2", Game.Find("SlideTexture").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("Slide3", Game.Find("SlideTexture").GetComponent<UITexture>().mainTexture.name);   // slide i at delay i
 
         Game.Do("click", "wait 2");
         Assert.NotEqual("ComicsUI", Game.ScreenName);
         Assert.NotEqual("Comics", Application.loadedLevelName);
         Assert.Null(Game.Find("SlideTexture"));
+
+        // the chapter-one comics: its twelve slides on the gameplay music, then the win popup, which a click leaves open
+        Game.Start("MainMenu");
+        RunnerConfig.ComicsTheme = Enumerators.ComicsType.ChapterOneComplete;
+        MainApp.StateManager.ChangeApplicationState(Enumerators.ApplicationState.COMICS);
+        Assert.True(Game.Until(() => Game.Find("SlideTexture") != null && Game.Find("SlideTexture").GetComponent<UITexture>().mainTexture.name == "Slide11", 15f));
+        Assert.True(Game.Until(() => Game.Popup == "PopupRunnerWin", 10f));
+        Game.Do("click", "wait 2");
+        Assert.Equal("PopupRunnerWin", Game.Popup);
+        Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("Exception"));
     }
 
     // 17

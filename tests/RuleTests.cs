@@ -256,6 +256,12 @@ public class RuleTests
         var swamp = new Section(Vector3.zero);
         Assert.Equal(2, Children(swamp).Count(n => n.StartsWith("Tree_0")));
         Assert.DoesNotContain(Children(swamp), n => n.Contains("Flower") || n.Contains("Brushes"));
+
+        r.Next = new List<ObstacleInfo> { new ObstacleInfo { Type = Obstacle.SpiderClown, Line = -1, Size = 1 } };
+        var spider = new Section(Vector3.zero);
+        Assert.True(spider.HasAnyObstacle());
+        spider.ClearAll();                                                  // as the candle rune clears the sections ahead
+        Assert.False(spider.HasAnyObstacle());
     }
 
     [Fact]

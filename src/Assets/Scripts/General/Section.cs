@@ -90,6 +90,7 @@ public class Section
         {
             obstacleInfo.Type = Enumerators.SectionObstacleType.None;
         }
+        AdditiveObstacle.Type = Enumerators.SectionObstacleType.None;
 
         CryingJimmiController.DestroyAllJimmis();
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -55,7 +56,7 @@ public class RunnerConfigParser
 
             if (ComicsConfig.SlideDelays.Length > currCount)
             {
-                ComicsConfig.SlideDelays[currCount] = float.Parse(node.InnerText);
+                ComicsConfig.SlideDelays[currCount] = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
             }
             else
             {
@@ -99,15 +100,15 @@ public class RunnerConfigParser
             switch (node.Attributes["name"].Value)
             {
                 case "start_player_speed":
-                    RunnerConfig.PlayerStartSpeed = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.PlayerStartSpeed = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "player_down_length":
-                    RunnerConfig.DefaultPlayerDownLength = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.DefaultPlayerDownLength = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "player_jump_length":
-                    RunnerConfig.DefaultPlayerJumpLength = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.DefaultPlayerJumpLength = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
                 case "player_speed_scale_table":
                     IEnumerator multipliers = node.GetEnumerator();
@@ -117,7 +118,7 @@ public class RunnerConfigParser
                     while (multipliers.MoveNext())
                     {
                         XmlNode multiplyXMLNode = multipliers.Current as XmlNode;
-                        RunnerConfig.PlayerSpeedMultipliers[count] = float.Parse(multiplyXMLNode.InnerText);
+                        RunnerConfig.PlayerSpeedMultipliers[count] = float.Parse(multiplyXMLNode.InnerText, CultureInfo.InvariantCulture);
                         count += 1;
                     }
 
@@ -195,7 +196,7 @@ public class RunnerConfigParser
                     break;
 
                 case "player_down_speed_multiplier":
-                    RunnerConfig.PlayerDownSpeedMultiplier = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.PlayerDownSpeedMultiplier = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "max_length_of_hole":
@@ -207,35 +208,35 @@ public class RunnerConfigParser
                     break;
 
                 case "exterminatus_destoy_range":
-                    RunnerConfig.ExterminatusDistance = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.ExterminatusDistance = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "reincarnation_time":
-                    RunnerConfig.ReincarnationTime = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.ReincarnationTime = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "speed_penalty_multiplier_decrease_by_step":
-                    RunnerConfig.SpeedPenaltyMultiplier = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.SpeedPenaltyMultiplier = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "speed_penalty_max_multiplier":
-                    RunnerConfig.SpeedPenaltyMaxMultiplier = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.SpeedPenaltyMaxMultiplier = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "candy_drop_decrease_per_sec":
-                    RunnerConfig.HoneyDropDecrementPerSec = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.HoneyDropDecrementPerSec = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "player_change_line_speed":
-                    RunnerConfig.ChangeMoveLineSpeed = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.ChangeMoveLineSpeed = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "animation_delay_before_player_change_line":
-                    RunnerConfig.DelayBeforeMoveLine = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.DelayBeforeMoveLine = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "meters_in_tile":
-                    RunnerConfig.MetersInTile = float.Parse(node.Attributes["value"].Value);
+                    RunnerConfig.MetersInTile = float.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
                     break;
 
                 case "meters_in_mile":

@@ -64,14 +64,16 @@ public class SoundManager : MonoBehaviour
         return startBackground(code, musicVolume(-1f));
     }
 
-    public void FadeBackground(Enumerators.SoundCode code, bool ignoreTimeScale, float time = 1f, float volume = -1f)
+    public AudioSource FadeBackground(Enumerators.SoundCode code, bool ignoreTimeScale, float time = 1f, float volume = -1f)
     {
         if (_backSource != null)
         {
             StartCoroutine(fadeRoutine(_backSource, 0f, time, ignoreTimeScale, true));
         }
 
-        StartCoroutine(fadeRoutine(startBackground(code, 0f), volume, time, ignoreTimeScale, false));
+        AudioSource source = startBackground(code, 0f);
+        StartCoroutine(fadeRoutine(source, volume, time, ignoreTimeScale, false));
+        return source;
     }
 
     public void StopBackground()

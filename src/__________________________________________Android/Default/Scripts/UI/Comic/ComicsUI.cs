@@ -18,6 +18,7 @@ public class ComicsUI : IUIScreen
 	private NoiseEffect 				_noise;
 	private iTween 						_shaker;
 	private bool 						_comicsRuns = false;
+	private bool 						_finished = false;
 	private List<GameObject> 			_prefabs;
     private UIRoot                      root;
     private int                         prevManualHeight;
@@ -52,7 +53,7 @@ public class ComicsUI : IUIScreen
 			break;
 			
 		case Enumerators.ComicsType.ChapterOneComplete:
-			MainApp.SoundManager.FadeBackground(Enumerators.SoundCode.BackgroundGameplay, false, 1f, -1f);
+			_backSoundSource = MainApp.SoundManager.FadeBackground(Enumerators.SoundCode.BackgroundGameplay, false, 1f, -1f);
 			_currentComicsDelayArray = ComicsConfig.ComicsSlideDelayChapterOneComplete;
 			_prefabs.Add(Resources.Load("Popups/RunnerWin") as GameObject);
 			break;
@@ -122,7 +123,7 @@ public class ComicsUI : IUIScreen
 		if (!_comicsRuns)
 			return;
 
-		if (_currentSlideIndex >= ComicsConfig.SlideDelays.Length)
+		if (_currentSlideIndex >= ComicsConfig.SlideDelays.Length || !ComicsResourceHolder.Instance.IsSlideIndexCorrect(_currentSlideIndex))
 		{
 			_comicsRuns = false;
 			MainApp.Instance.StartCoroutine (ShowEndText(true));
@@ -137,10 +138,9 @@ public class ComicsUI : IUIScreen
 				_noise.enabled = false;
 				_shaker.enabled = false;
 				_slide.mainTexture = ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex);
-				_currentSlideIndex ++;
 			}
 			
-			_slide.mainTexture = ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex - 1);
+			_slide.mainTexture = ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex);
 			_currentSlideIndex ++;
 		}
 	}
@@ -187,6 +187,10 @@ public class ComicsUI : IUIScreen
 	
 	private void finalActions()
 	{
+		if (_finished)
+			return;
+		_finished = true;
+		_comicsRuns = false;
 		MainApp.Instance.GlobalGUIManager.ClearText();
 		MainApp.SoundManager.StopBackground();
 		MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = true;

@@ -125,11 +125,11 @@ public class SectionsController
             {
                 if (_sections[i].ObstacleInfoArr[0, line].Type == destroyable || _sections[i].ObstacleInfoArr[1, line].Type == destroyable)
                 {
-                    foreach (var info in _sections[i].ObstacleInfoArr)
+                    foreach (var info in new[] { _sections[i].ObstacleInfoArr[0, line], _sections[i].ObstacleInfoArr[1, line] })
                     {
                         if (info.Type == destroyable)
                         {
-                            clearLinePassability(_sections[i].ObstacleInfoArr, info.Type);
+                            info.Type = Enumerators.SectionObstacleType.None;
 
                             return info.Obstacle;
                         }
