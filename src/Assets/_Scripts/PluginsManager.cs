@@ -78,6 +78,10 @@ public class PluginsManager
 				FB.Login("email,publish_actions", OnFacebookLogin);			
 			}	
 		}
+		else if(andFeed)
+		{
+			FaceBookFeed();
+		}
 	}
 	
 	public static void OnFacebookLogin(FBResult result)
