@@ -26,7 +26,7 @@ public class PopupRunnerFail : PopupBase
 
 	protected override void Init (object Value)
 	{
-		var param = Utilites.CastType<cc<int, int>>(Value, new cc<int, int>(0, 0));
+		var param = Utilites.CastType<RunResult<int, int>>(Value, new RunResult<int, int>(0, 0));
 
 		_distance.text = param.Distance + " m";
 		

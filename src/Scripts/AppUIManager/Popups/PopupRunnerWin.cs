@@ -24,7 +24,7 @@ public class PopupRunnerWin : PopupBase
 	{
 		_disableFadeTextureOnClose = false;
 
-		var param = Utilites.CastType<cc<int, int>>(Value, new cc<int, int>(0, 0));
+		var param = Utilites.CastType<RunResult<int, int>>(Value, new RunResult<int, int>(0, 0));
 		
 		_distance.text = param.Distance + " m";
 		

@@ -221,7 +221,7 @@ public class ComicsUI : IUIScreen
 						break;
 					}
 				}
-			}, new cc<int, int>((int)RunnerConfig.CurrentDistance, RunnerConfig.CollectedHoneyDrops), getPrefabByName("RunnerWin"));
+			}, new RunResult<int, int>((int)RunnerConfig.CurrentDistance, RunnerConfig.CollectedHoneyDrops), getPrefabByName("RunnerWin"));
 			break;
 		}
 	}

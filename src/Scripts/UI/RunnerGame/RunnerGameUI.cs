@@ -208,7 +208,7 @@ public class RunnerGameUI : IUIScreen
 		        _runnerPlayerManager.Resurge();
 				MainApp.SoundManager.FadeBackground(Enumerators.SoundCode.BackgroundGameplay, false, 1f, -1f);
 		    }
-        }, new cc<int, int>((int)RunnerConfig.CurrentDistance, RunnerConfig.CollectedHoneyDrops), null);
+        }, new RunResult<int, int>((int)RunnerConfig.CurrentDistance, RunnerConfig.CollectedHoneyDrops), null);
     }
 
     private void Win(string winText)
