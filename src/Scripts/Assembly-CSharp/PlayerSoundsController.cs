@@ -47,7 +47,7 @@ public class PlayerSoundsController
 		{
 			if((_animator.GetFloat("JumpSound")) < 1 && !landing)
 			{
-				MainApp.SoundManager.PlaySound((Enumerators.SoundCode)Random.Range(48, 50));
+				MainApp.SoundManager.PlaySound((Enumerators.SoundCode)Random.Range((int)Enumerators.SoundCode.Landing1, (int)Enumerators.SoundCode.Landing2 + 1));
 				landing = true;
 			}
 			else if((_animator.GetFloat("JumpSound")) >= 1 && landing)
@@ -60,19 +60,19 @@ public class PlayerSoundsController
 		switch (_sectionsController.GetCurrentSection().ThemeType)
 		{
 			case Enumerators.SectionTheme.Forest:
-				return ((Enumerators.SoundCode)Random.Range(40, 46));
+				return (Enumerators.SoundCode)Random.Range((int)Enumerators.SoundCode.StoneFootStep1, (int)Enumerators.SoundCode.StoneFootStep6 + 1);
 			case Enumerators.SectionTheme.Mushrooms:
 			case Enumerators.SectionTheme.MushroomsToForest:
 			case Enumerators.SectionTheme.MushroomsToSwamp:
-				return ((Enumerators.SoundCode)Random.Range(9, 14));
+				return (Enumerators.SoundCode)Random.Range((int)Enumerators.SoundCode.GroundFootStep1, (int)Enumerators.SoundCode.GroundFootStep5 + 1);
 			case Enumerators.SectionTheme.Swamp:
 			case Enumerators.SectionTheme.SwampToForest:
 			case Enumerators.SectionTheme.SwampToMushrooms:
 				if(_line == 0)
-					return ((Enumerators.SoundCode)Random.Range(40, 46));
+					return (Enumerators.SoundCode)Random.Range((int)Enumerators.SoundCode.StoneFootStep1, (int)Enumerators.SoundCode.StoneFootStep6 + 1);
 				else
 					return Enumerators.SoundCode.WaterStep;
 		}
-		return ((Enumerators.SoundCode)Random.Range(40, 46));
+		return (Enumerators.SoundCode)Random.Range((int)Enumerators.SoundCode.StoneFootStep1, (int)Enumerators.SoundCode.StoneFootStep6 + 1);
 	}
 }

@@ -45,7 +45,7 @@ public class RunnerPlayerManager
     private Enumerators.PlayerAction _playerAction = Enumerators.PlayerAction.Run;
     private float lengthOfJumpOrDownAction = 0;
 
-    private int _runeChimesIndex = 58;
+    private int _runeChimesIndex = (int)Enumerators.SoundCode.RuneChimes1;
 
     private float _randomIdleCurrentDelay = 0;
     private float _randomIdleMaxDelay;
@@ -188,7 +188,7 @@ public class RunnerPlayerManager
                     }
                     _playerAnimator.SetBool("Jump_Left", true);
 
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range(15, 17), 1f);
+                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.ChangeLine1, (int)Enumerators.SoundCode.ChangeLine2 + 1), 1f);
                     break;
                 case Enumerators.PlayerAction.MoveRight:
 
@@ -211,7 +211,7 @@ public class RunnerPlayerManager
                     }
                     _playerAnimator.SetBool("Jump_Right", true);
 
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range(15, 17), 1f);
+                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.ChangeLine1, (int)Enumerators.SoundCode.ChangeLine2 + 1), 1f);
                     break;
                 case Enumerators.PlayerAction.ShakeScreen:
                     shakeScreen();
@@ -249,7 +249,7 @@ public class RunnerPlayerManager
                     {
                         return;
                     }
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range(15, 17), 1f);
+                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.ChangeLine1, (int)Enumerators.SoundCode.ChangeLine2 + 1), 1f);
                     break;
                 case Enumerators.PlayerAction.MoveRight:
 
@@ -270,7 +270,7 @@ public class RunnerPlayerManager
                     {
                         return;
                     }
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range(15, 17), 1f);
+                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.ChangeLine1, (int)Enumerators.SoundCode.ChangeLine2 + 1), 1f);
                     break;
                 case Enumerators.PlayerAction.ShakeScreen:
                     shakeScreen();
@@ -301,7 +301,7 @@ public class RunnerPlayerManager
                     {
                         return;
                     }
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range(15, 17), 1f);
+                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.ChangeLine1, (int)Enumerators.SoundCode.ChangeLine2 + 1), 1f);
                     break;
                 case Enumerators.PlayerAction.MoveRight:
 
@@ -322,7 +322,7 @@ public class RunnerPlayerManager
                     {
                         return;
                     }
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range(15, 17), 1f);
+                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.ChangeLine1, (int)Enumerators.SoundCode.ChangeLine2 + 1), 1f);
                     break;
                 case Enumerators.PlayerAction.ShakeScreen:
                     shakeScreen();
@@ -368,7 +368,7 @@ public class RunnerPlayerManager
 
                         _playerAnimator.SetBool("Jump_Left", false);
 
-                        MainApp.SoundManager.PlaySound((Enumerators.SoundCode)(UnityEngine.Random.Range(0,2) == 0 ? 48 : 49), 1f);
+                        MainApp.SoundManager.PlaySound(UnityEngine.Random.Range(0, 2) == 0 ? Enumerators.SoundCode.Landing1 : Enumerators.SoundCode.Landing2, 1f);
                     }
                 }
             }
@@ -400,7 +400,7 @@ public class RunnerPlayerManager
 
                         _playerAnimator.SetBool("Jump_Right", false);
 
-                        MainApp.SoundManager.PlaySound((Enumerators.SoundCode)(UnityEngine.Random.Range(0, 2) == 0 ? 48 : 49), 1f);
+                        MainApp.SoundManager.PlaySound(UnityEngine.Random.Range(0, 2) == 0 ? Enumerators.SoundCode.Landing1 : Enumerators.SoundCode.Landing2, 1f);
                     }
                 }
             }
@@ -421,7 +421,7 @@ public class RunnerPlayerManager
 
                     _playerAnimator.SetBool("Jump_Right", false);
 
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)(UnityEngine.Random.Range(0, 2) == 0 ? 48 : 49), 1f);
+                    MainApp.SoundManager.PlaySound(UnityEngine.Random.Range(0, 2) == 0 ? Enumerators.SoundCode.Landing1 : Enumerators.SoundCode.Landing2, 1f);
                 }
                 if (_playerAction == Enumerators.PlayerAction.MoveLeft)
                 {
@@ -429,7 +429,7 @@ public class RunnerPlayerManager
 
                     _playerAnimator.SetBool("Jump_Left", false);
 
-                    MainApp.SoundManager.PlaySound((Enumerators.SoundCode)(UnityEngine.Random.Range(0, 2) == 0 ? 48 : 49), 1f);
+                    MainApp.SoundManager.PlaySound(UnityEngine.Random.Range(0, 2) == 0 ? Enumerators.SoundCode.Landing1 : Enumerators.SoundCode.Landing2, 1f);
                 }
             }
         }
@@ -819,9 +819,9 @@ public class RunnerPlayerManager
 
         MainApp.SoundManager.PlaySound((Enumerators.SoundCode)_runeChimesIndex++, 1f);
 
-        if (_runeChimesIndex > 61)
+        if (_runeChimesIndex > (int)Enumerators.SoundCode.RuneChimes4)
         {
-            _runeChimesIndex = 58;
+            _runeChimesIndex = (int)Enumerators.SoundCode.RuneChimes1;
         }
 
         RunnerEffectManager.Instance.BonusCatch(_sectionController.GetCurrentSection().BonusType, _playerTransform);
@@ -968,7 +968,7 @@ public class RunnerPlayerManager
         {
             case "HoneyDrop":
 
-                MainApp.SoundManager.PlaySound((Enumerators.SoundCode)(RunnerConfig.CollectedHoneyDrops > 300 ? 29 : 17 + RunnerConfig.CollectedHoneyDrops / 23), 1f);
+                MainApp.SoundManager.PlaySound(RunnerConfig.CollectedHoneyDrops > 300 ? Enumerators.SoundCode.HoneyUp13 : Enumerators.SoundCode.HoneyUp1 + RunnerConfig.CollectedHoneyDrops / 23, 1f);
 
                 updateStats.Invoke(Enumerators.UpdatedValue.HoneyDrops, RunnerConfig.HoneyDropValues[0]);
                 break;

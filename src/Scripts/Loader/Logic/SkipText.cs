@@ -28,7 +28,7 @@ public class SkipText : MonoBehaviour
 	{
 		_fadeTween.from = 0f;
 		_fadeTween.to = 1f;
-		_fadeTween.duration = 1f;
+		_fadeTween.duration = _duration;
 
 		StartCoroutine (startFade ());	
 	}

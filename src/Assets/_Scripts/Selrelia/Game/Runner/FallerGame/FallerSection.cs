@@ -16,7 +16,7 @@ public class FallerSection
     #region ClassLifeCycles
     public FallerSection()
     {
-        _obstacles = new GameObject[3, 2];
+        _obstacles = new GameObject[FallerConfig.LineYCount, FallerConfig.LineXCount];
 
         Generate();
     }
