@@ -54,7 +54,7 @@ public class MainApp : MonoBehaviour
 		PluginsManager.Init();
 		StoreConfig.Init();
 		
-		RunnerConfigParser parser = new RunnerConfigParser();
+		new RunnerConfigParser();
 		
 		switch(Application.loadedLevelName)
 		{
@@ -133,7 +133,7 @@ public class MainApp : MonoBehaviour
 	// START SEPARATE CORUTINE AND CONTINUE SAME BREF 
 	public void StartExternalCoroutine(IEnumerator externalRoutine, float delay = 0)
 	{
-		Coroutine cora = StartCoroutine("processRoutine", new ObjectAndFloatType<IEnumerator, float>(externalRoutine, delay));
+		StartCoroutine("processRoutine", new ObjectAndFloatType<IEnumerator, float>(externalRoutine, delay));
 	}
 	
 	private IEnumerator processRoutine(object param)

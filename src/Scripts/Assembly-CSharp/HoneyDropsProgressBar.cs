@@ -82,7 +82,7 @@ public class HoneyDropsProgressBar
 	{
 		_honeyDropTopLinesContainer.gameObject.SetActive(_count > 0 ? true : false);
 
-		_honeyTopLineLocalPos.y = _bottomHoneyLinePos + (250f / (float)_totalCount * (float)_count);
+		_honeyTopLineLocalPos.y = _bottomHoneyLinePos + (250f / _totalCount * _count);
 		_honeyDropTopLinesContainer.localPosition = _honeyTopLineLocalPos;
 
 		float perc = (_honeyTopLineLocalPos.y - _bottomHoneyLinePos) / 250f;
@@ -110,7 +110,7 @@ public class HoneyDropsProgressBar
 
 	private void setCircleIndicator()
 	{
-		float perc = (float)_count / (float)_totalCount;
+		float perc = (float)_count / _totalCount;
 		int count = Mathf.CeilToInt(_circleIndicators.Length * perc);
 
 		for (int i = _circleIndicators.Length - 1; i >= 0; i--)

@@ -291,7 +291,7 @@ public class RunnerSceneGUIManager {
         if (!this._buyableRunes.ContainsKey(runeType)) {
             this._buyableRunes.Add(runeType, new BuyableRuneGUI(runeType, this._buyableRune, this._runesParent, this._buyableRunes.Count * this._runeInterval));
 
-            Vector3 position = Vector3.down * (float)this._buyableRunes.Count * this._runeInterval;
+            Vector3 position = Vector3.down * this._buyableRunes.Count * this._runeInterval;
             position.x = this._runeXPosOnScreen;
             this._buyableRunes[runeType].Appear(position);
             this._buyableRunes[runeType].OnClickAction += this.onBuyableRuneClick;

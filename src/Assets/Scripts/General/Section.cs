@@ -106,7 +106,7 @@ public class Section
 
     void generateOnCandleCondition()
     {    
-        GameObject road = Utilites.CreateObject(RunnerPrefabHolder.Instance.GetObjectByType("tile_road_0" + Random.Range(1, 4), Enumerators.RunnerPrefabType.GroundTile),
+        Utilites.CreateObject(RunnerPrefabHolder.Instance.GetObjectByType("tile_road_0" + Random.Range(1, 4), Enumerators.RunnerPrefabType.GroundTile),
              Vector3.zero, _sectionContainer.transform, new Vector3(0.010f, 0.010f, 0.010f));
 
         generateBonusesOnCandleCondition();
@@ -212,7 +212,7 @@ public class Section
     {
         for (int i = 0; i < 2; i++)
         {
-            GameObject sideGround = Utilites.CreateObject(RunnerPrefabHolder.Instance.GetObjectByType("tile_ground_" + (i == 0 ? "L_" : "R_") + Random.Range(0, 2), Enumerators.RunnerPrefabType.SideGroundTile), _sectionContainer, Vector3.right * (RunnerConfig.SectionWidth * (i == 0 ? -1 : 1)));
+            Utilites.CreateObject(RunnerPrefabHolder.Instance.GetObjectByType("tile_ground_" + (i == 0 ? "L_" : "R_") + Random.Range(0, 2), Enumerators.RunnerPrefabType.SideGroundTile), _sectionContainer, Vector3.right * (RunnerConfig.SectionWidth * (i == 0 ? -1 : 1)));
         }
 
         if (RunnerRandomizer.Instance.NeedBackPlane())
@@ -270,7 +270,7 @@ public class Section
                     {
                         go.transform.eulerAngles = new Vector3(0, 180, 0);
 
-                        for (int j = (int)(RunnerConfig.LineCount - 1), k = 0; j >= 0 && k < obstacleInfo.Size; k++, j--)
+                        for (int j = RunnerConfig.LineCount - 1, k = 0; j >= 0 && k < obstacleInfo.Size; k++, j--)
                         {
                             ObstacleInfoArr[0, j] = obstacleInfo;
                         }
@@ -317,7 +317,7 @@ public class Section
                             decorArray[2, 0] = Enumerators.SectionDecorType.Tree;
 
                             //  Right
-                            for (int j = (int)(RunnerConfig.LineCount - 1), k = 0; j >= 0 && k < obstacleInfo.Size; k++, j--)
+                            for (int j = RunnerConfig.LineCount - 1, k = 0; j >= 0 && k < obstacleInfo.Size; k++, j--)
                             {
                                 ObstacleInfoArr[1, j] = obstacleInfo;
                             }
@@ -374,7 +374,7 @@ public class Section
                             }
                             else
                             {
-                                for (int j = (int)(RunnerConfig.LineCount - 1), k = 0; j >= 0 && k < obstacleInfo.Size; j--, k++)
+                                for (int j = RunnerConfig.LineCount - 1, k = 0; j >= 0 && k < obstacleInfo.Size; j--, k++)
                                 {
                                     ObstacleInfoArr[0, j] = obstacleInfo;
                                 }
@@ -479,7 +479,7 @@ public class Section
                         }
                         else
                         {
-                            for (int j = (int)(RunnerConfig.LineCount - 1), k = 0; j >= 0 && k < obstacleInfo.Size; j--, k++)
+                            for (int j = RunnerConfig.LineCount - 1, k = 0; j >= 0 && k < obstacleInfo.Size; j--, k++)
                             {
                                 ObstacleInfoArr[0, j] = obstacleInfo;
                             }
@@ -626,7 +626,7 @@ public class Section
                     SectionEnemies.Add(enemyScript);
                     break;
                 case Enumerators.SectionObstacleType.ThousandEyes:
-                    ObstacleInfoArr[0, 0] = ObstacleInfoArr[0, 1] = (ObstacleInfoArr[0, 2] = obstacleInfo);
+                    ObstacleInfoArr[0, 0] = ObstacleInfoArr[0, 1] = ObstacleInfoArr[0, 2] = obstacleInfo;
 
                     obstaclePos.x = RunnerConfig.LineWidth * obstacleInfo.Line;
                     obstaclePos.y += RunnerConfig.HoneyDropsY;

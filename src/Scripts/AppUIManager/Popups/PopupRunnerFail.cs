@@ -43,7 +43,7 @@ public class PopupRunnerFail : PopupBase
 		_buttonReborn.OnClickFeed += onRebornButtonClick;
 		_buttonMainMenu.OnClickFeed += onMainMenuButtonClick;
 		_buttonRestart.OnClickFeed += onRestartButtonClick;
-		_buttonFacebook.OnClickFeed += new ButtonCallbackDelegate(onFacebookPostButtonClick);
+		_buttonFacebook.OnClickFeed += onFacebookPostButtonClick;
 
 		if( param.Drops < RunnerConfig.CurrentRebornCost )
 		{

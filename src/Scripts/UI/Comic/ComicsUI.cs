@@ -73,22 +73,22 @@ public class ComicsUI : IUIScreen
 
 		MainApp.Instance.GlobalGUIManager.GUICamera.clearFlags = CameraClearFlags.SolidColor;
 		MainApp.Instance.GlobalGUIManager.GUICamera.backgroundColor = Color.black;
-		MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = (false);
+		MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = false;
 		
 		
 		root = GameObject.Find("UI").GetComponent<UIRoot>();
 		prevManualHeight = root.manualHeight;
 		root.manualHeight = Screen.height;
 		
-		if (ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width * ((float)Screen.height / (float) ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height) <= Screen.width)
+		if (ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width * ((float)Screen.height / ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height) <= Screen.width)
 		{
 			_slide.height = Screen.height;
-			_slide.width = (int)(ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width * ((float)Screen.height / (float) ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height));
+			_slide.width = (int)(ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width * ((float)Screen.height / ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height));
 		}
-		else if (ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height * ((float)Screen.width / (float) ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width) <= Screen.height)
+		else if (ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height * ((float)Screen.width / ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width) <= Screen.height)
 		{
 			_slide.width = Screen.width;
-			_slide.height = (int)(ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height * ((float)Screen.width / (float) ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width));
+			_slide.height = (int)(ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).height * ((float)Screen.width / ComicsResourceHolder.Instance.GetComicsSlide(_currentSlideIndex).width));
 		}
 		
 		initCameraEffects();

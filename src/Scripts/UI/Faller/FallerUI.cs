@@ -9,7 +9,7 @@ public class FallerUI : IUIScreen
     public void Init ()
     {
         MainApp.Instance.GlobalGUIManager.GUICamera.orthographicSize = 6.6f;
-        MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = (false);
+        MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = false;
         
 		_GUIManager = new FallerGUIManager();
         _sectionsManager = new FallerSectionsManager();

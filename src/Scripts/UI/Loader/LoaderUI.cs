@@ -14,7 +14,7 @@ public class LoaderUI : IUIScreen
     {
         MainApp.Instance.GlobalGUIManager.GUICamera.clearFlags = CameraClearFlags.SolidColor;
         MainApp.Instance.GlobalGUIManager.GUICamera.backgroundColor = Color.black;
-        MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = (false);
+        MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = false;
         _label = Utilites.CreateObject(SceneResourcesHolder.Instance.GetObject("LoadingText"), Vector3.zero, MainApp.Instance.GlobalGUIManager.GUICamera.transform, new Vector3()).transform.GetChild(0).GetComponent<UILabel>();
         _color = new Color(1, 1, 1, 0);
         _label.color = _color;

@@ -37,8 +37,8 @@ public class MainMenuUI : IUIScreen
 		UITexture background = menuGUI.transform.FindChild("Texture").GetComponent<UITexture>();
 		UIRoot root = menuGUI.transform.parent.parent.GetComponent<UIRoot>();
 		Camera cam = MainApp.Instance.GlobalGUIManager.GUICamera;
-		background.width = Mathf.CeilToInt(Screen.width * cam.orthographicSize * ((float)root.manualHeight/(float)Screen.height));
-		background.height = Mathf.CeilToInt(Screen.height * cam.orthographicSize * ((float)root.manualHeight/(float)Screen.height));
+		background.width = Mathf.CeilToInt(Screen.width * cam.orthographicSize * ((float)root.manualHeight/Screen.height));
+		background.height = Mathf.CeilToInt(Screen.height * cam.orthographicSize * ((float)root.manualHeight/Screen.height));
         PluginsManager.TapForTapShowAdBlock();
 		PluginsManager.ShowChartBoostInterstitial();
     }

@@ -19,7 +19,7 @@ public class RunnerGameUI : IUIScreen
     {
         Section.CandleCondition = false;
         MainApp.Instance.GlobalGUIManager.GUICamera.orthographicSize = 6.6f;
-        MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = (false);
+        MainApp.Instance.GlobalGUIManager.FadeTextureEnabled = false;
         
         RunnerRandomizer.Init();
         RunnerEffectManager.Init();

@@ -63,8 +63,7 @@ public class DataManager
 
         private void createNewPlayerData()
     {
-        PlayerData pd = new PlayerData();
-        PlayerStats = pd;
+        PlayerStats = new PlayerData();
     }
     #endregion
 }
@@ -125,8 +124,6 @@ public class PlayerData
             Debug.LogError(e.Message);
             return;
         }
-
-        string xml = writer.ToString();
 
         using (var stream = System.IO.File.Create(Application.persistentDataPath + "/PlayerData.xml"))
         {

@@ -60,10 +60,9 @@ public class RunnerRandomizer
 		_minIntevalIndex = 0;
 		_minInterval = RunnerConfig.DefaultInterval;
 
-		int temp = (int)Enumerators.SectionTheme.Forest;
-		RunnerConfig.NextTheme = (Enumerators.SectionTheme)temp;
-		RunnerConfig.PreviousTheme = (Enumerators.SectionTheme)temp;
-		RunnerConfig.CurrentTheme = (Enumerators.SectionTheme)temp;
+		RunnerConfig.NextTheme = Enumerators.SectionTheme.Forest;
+		RunnerConfig.PreviousTheme = Enumerators.SectionTheme.Forest;
+		RunnerConfig.CurrentTheme = Enumerators.SectionTheme.Forest;
 		
 		RunnerConfig.ThemeChangeIndex = -2;
 
@@ -86,11 +85,11 @@ public class RunnerRandomizer
 		}
 		
 		_horrorSectionNumbers = new int[RunnerConfig.HorrorSoundsInterval * 10];
-		int some = 0;
+		int sectionNumber = 0;
 		for (int i = 0; i < _horrorSectionNumbers.Length; i++)
 		{
-			some = RunnerConfig.SectionsMaxCount + some + UnityEngine.Random.Range(1, RunnerConfig.HorrorSoundsInterval);
-			_horrorSectionNumbers[i] = some;
+			sectionNumber = RunnerConfig.SectionsMaxCount + sectionNumber + UnityEngine.Random.Range(1, RunnerConfig.HorrorSoundsInterval);
+			_horrorSectionNumbers[i] = sectionNumber;
 		}
 		_horrorIndex = 0;
 		
