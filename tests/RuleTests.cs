@@ -1,4 +1,4 @@
-// The rules the jobs rest on: the randomizer, section generation, special effects, the store,
+// The rules the game rests on: the randomizer, section generation, special effects, the store,
 // the prefab holder's theme names and the popup manager.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,13 +1,12 @@
-// One test per job of the game (issue 9), each going through the game as the host runs it.
+// The game played as the host runs it, scene by scene and feature by feature.
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class PlayTests
 {
-    // 1
     [Fact]
     public void Loader_ShowsItsTwoTextsThenTheMainMenu_AClickSkipsToIt()
     {
@@ -22,7 +21,6 @@ public class JobTests
         Assert.NotNull(Game.Find("PlayButton"));
     }
 
-    // 2
     [Fact]
     public void MainMenuPlay_ShowsThePrologueOnTheFirstPlayOnly_ThenTheRunner()
     {
@@ -40,7 +38,6 @@ public class JobTests
         Assert.Equal("RunnerGameUI", Game.ScreenName);
     }
 
-    // 3
     [Fact]
     public void Store_BuyAndUpgradeSpendDrops_TooFewChangeNothing_BackCloses()
     {
@@ -73,7 +70,6 @@ public class JobTests
         Assert.True(MainApp.PopupManager.HasPopup(Enumerators.PopupType.Settings));
     }
 
-    // 4
     [Fact]
     public void Settings_SlidersSetMusicSoundAndHorror_AndTheOnOffLabelsFollow()
     {
@@ -105,7 +101,6 @@ public class JobTests
         Assert.Equal("none", Game.Popup);
     }
 
-    // 4, while the menu's music still fades in
     [Fact]
     public void Settings_MusicTurnedOffDuringTheMenusFadeIn_StaysOff()
     {
@@ -115,7 +110,6 @@ public class JobTests
         Assert.Equal(0f, Engine.SceneObjects.Last(g => g.name == "Background").GetComponent<AudioSource>().volume);
     }
 
-    // 5
     [Fact]
     public void Quit_SavesThePlayersData_FacebookLoginIsRefused()
     {
@@ -130,7 +124,6 @@ public class JobTests
         Assert.Equal(77, Game.Saved().TotalHoneyDropsCount);
     }
 
-    // 6
     [Fact]
     public void Runner_CountsDown_SwipesChangeLaneJumpAndSlide_DistanceIsShown()
     {
@@ -160,7 +153,6 @@ public class JobTests
         Assert.Equal("none", Game.Popup);
     }
 
-    // 6, the honey drops on the road
     [Fact]
     public void Runner_HoneyDropsOnHerLaneRaiseTheCounter()
     {
@@ -172,7 +164,6 @@ public class JobTests
         Assert.Equal("5", Game.Label("HoneyDropsText"));
     }
 
-    // 7
     [Fact]
     public void GameOver_FailPopup_RebornAtDoubledPriceOrRefused_RestartAndMainMenu()
     {
@@ -215,7 +206,6 @@ public class JobTests
         Assert.Equal("MainMenuUI", Game.ScreenName);
     }
 
-    // 8
     [Fact]
     public void RunesPickedUp_StartTheirEffects_WhichEnd()
     {
@@ -260,7 +250,6 @@ public class JobTests
         Game.Sections.GetCurrentSection().bonuses.Add(go);
     }
 
-    // 9
     [Fact]
     public void Fireball_BurnsTheNearestObstacleOnHerLane_AndUsesOne()
     {
@@ -292,7 +281,6 @@ public class JobTests
             .FirstOrDefault(o => RunnerConfig.DestroyableByFireBallObstacles.Contains(o.Type));
     }
 
-    // 10
     [Fact]
     public void RunesBoughtInTheStore_ShowInTheRun_AndATapUsesOne()
     {
@@ -319,7 +307,6 @@ public class JobTests
         Assert.True(fire == null);
     }
 
-    // 11
     [Fact]
     public void Enemies_LandOnTheGirl_AShakeThrowsThemOff_OtherwiseTheDogsCatchHer()
     {
@@ -345,7 +332,6 @@ public class JobTests
         Assert.True(DogsBehind() < 0.001f);
     }
 
-    // 11, the crying Jimmy and the black cat
     [Fact]
     public void CryingJimmyEndsTheRunOnHerLaneOnly_TheBlackCatCosts100Drops()
     {
@@ -376,7 +362,6 @@ public class JobTests
 
     static float DogsBehind() { return Game.Player.position.z - GameObject.Find("HellDogs").transform.position.z; }
 
-    // 12
     [Fact]
     public void PauseMenu_StopsTime_ContinueStoreSettingsAndMainMenuDoTheirPart()
     {
@@ -406,7 +391,6 @@ public class JobTests
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // 13
     [Fact]
     public void Tutorial_ScriptedStepsAndHints_FireballAfterTheFourth_ThenSavedAndTheNormalRun()
     {
@@ -431,7 +415,6 @@ public class JobTests
         Assert.True(Game.Saved().TutorialCompleted);
     }
 
-    // 14
     [Fact]
     public void PlayersData_IsLoadedAtStart_AndSavedWhenAScenesLoads()
     {
@@ -449,7 +432,6 @@ public class JobTests
         Assert.Equal(3, saved.BuyableRunesCount[4]);
     }
 
-    // 15
     [Fact]
     public void ConfigFile_ValuesReachTheGame_ABrokenFileIsLoggedAndTheDefaultsStay()
     {
@@ -495,7 +477,6 @@ public class JobTests
         }
     }
 
-    // 16
     [Fact]
     public void Comics_SlidesFollowTheMusicsTime_AClickEndsThem()
     {
@@ -525,7 +506,6 @@ public class JobTests
         Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("Exception"));
     }
 
-    // 17
     [Fact]
     public void Faller_TheGirlFalls_TheCameraFollows_SwipesMoveBetweenCellsAndStopAtTheEdges()
     {
@@ -550,7 +530,6 @@ public class JobTests
         Assert.Equal(-0.005f, girl.position.y, 4);
     }
 
-    // 18
     [Fact]
     public void DebugKeys_SwitchScreensInDevelopModeOnly()
     {
