@@ -59,13 +59,14 @@ public class RunnerEffectManager : MonoBehaviour
             }
         }
 
-        Mesh stoneMesh = new Mesh();
+        Mesh stoneMesh = null;
         MeshFilter meshFilter = target.GetComponent<MeshFilter>();
         if (meshFilter == null)
         {
             SkinnedMeshRenderer skinnedRenderer = target.GetComponent<SkinnedMeshRenderer>();
             if (skinnedRenderer != null)
             {
+                stoneMesh = new Mesh();
                 skinnedRenderer.BakeMesh(stoneMesh);
             }
             else
@@ -84,6 +85,10 @@ public class RunnerEffectManager : MonoBehaviour
         }
 
         Mesh stonesMesh = Instantiate(stoneMesh) as Mesh;
+        if (meshFilter == null)
+        {
+            Destroy(stoneMesh);
+        }
         Vector3 scale = target.lossyScale;
         Vector3[] v = stonesMesh.vertices.Clone() as Vector3[];
         for (int z = 0; z < v.Length; z++)

@@ -150,6 +150,7 @@ public class PlayTests
 
         Assert.True(Game.Until(() => Game.Label("DistanceText") == "100 m", 40f));
         Assert.InRange(RunnerConfig.CurrentDistance, 100f, 101f);
+        Assert.Equal(1 + Game.Player.position.z / RunnerConfig.SectionLength * RunnerConfig.MetersInTile, RunnerConfig.CurrentDistance, 0.01);   // from the middle of the first section
         Assert.Equal("none", Game.Popup);
     }
 
@@ -162,6 +163,7 @@ public class PlayTests
         Assert.Equal("none", Game.Popup);
         Assert.Equal(5, RunnerConfig.CollectedHoneyDrops);
         Assert.Equal("5", Game.Label("HoneyDropsText"));
+        Assert.Equal(-400f + 250f * 5 / RunnerConfig.DefaultRebornCost, Game.Find("HoneyTopLine").transform.localPosition.y);   // the honey's top line rises with the drops
     }
 
     [Fact]
@@ -237,6 +239,12 @@ public class PlayTests
         Assert.Null(Game.Find("Candle Light"));
         Assert.Empty(Icons());
         Assert.Equal("none", Game.Popup);
+
+        int drops = RunnerConfig.CollectedHoneyDrops;
+        PutOnHerPath("HoneyPotRune");                  // two in reach in the same frame: both are taken
+        PutOnHerPath("HoneyPotRune");
+        Engine.Frame();
+        Assert.Equal(drops + 50, RunnerConfig.CollectedHoneyDrops);
     }
 
     static string[] Icons() { return Game.Sprites("Icon").Where(s => !string.IsNullOrEmpty(s)).OrderBy(s => s).ToArray(); }

@@ -155,6 +155,15 @@ public class RuleTests
             Assert.Equal(new[] { -1, 0, 1 }, Enumerable.Range(0, 200).Select(i => r.Init(type).Line).Distinct().OrderBy(l => l));
     }
 
+    [Fact]
+    public void Randomizer_HorrorEventsPlayEachOfTheWerewolfsAndTheWitchsSounds()
+    {
+        Game.Start("MainMenu");
+        Generate(new Randomizer(), 1000);
+        var played = MainApp.SoundManager.gameObject.GetComponents<AudioSource>().Select(s => s.clip.name).Where(n => n.StartsWith("WereWolf") || n.StartsWith("Witch"));
+        Assert.Equal(new[] { "WereWolfHowl1", "WereWolfHowl2", "WitchAttack1", "WitchAttack2", "WitchAttack3" }, played.Distinct().OrderBy(n => n));
+    }
+
     static Flag Flags(Randomizer r, Obstacle type, int size)
     {
         for (int i = 0; i < 100; i++)

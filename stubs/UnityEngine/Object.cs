@@ -78,6 +78,7 @@ namespace UnityEngine
 
         public Transform transform { get { return _transform; } }
         public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
             get

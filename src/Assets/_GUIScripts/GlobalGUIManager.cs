@@ -33,7 +33,7 @@ public class GlobalGUIManager : MonoBehaviour
 	{
 		get
 		{
-			return _fadeTexture.enabled;
+			return _fadeTexture.gameObject.activeSelf;
 		
 		}
 		set

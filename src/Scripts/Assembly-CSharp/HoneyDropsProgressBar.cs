@@ -58,6 +58,7 @@ public class HoneyDropsProgressBar
 	private void setNewValue()
 	{
 		setHoneyLiquid();
+		setHoneyTopLine();
 		setText();
 		setCircleIndicator();
 	}

@@ -529,7 +529,7 @@ public class RunnerPlayerManager
         {
             _sectionController.NextSection();
             _sectionIndex++;
-            _prevPlayerMoveSectionProgress = 0;
+            _prevPlayerMoveSectionProgress = _playerMoveSectionProgress - 1;
 
             updateSpeed();
         }
@@ -777,6 +777,7 @@ public class RunnerPlayerManager
                     GameObject bonus = _sectionController.Sections[j].bonuses[i];
 
                     _sectionController.Sections[j].bonuses.RemoveAt(i);
+                    i--;
 
                     MagnetScript magnet = bonus.AddComponent<MagnetScript>();
 
@@ -806,6 +807,7 @@ public class RunnerPlayerManager
                     }
 
                     _sectionController.Sections[j].bonuses.Remove(_sectionController.Sections[j].bonuses[i]);
+                    i--;
 
                     UnityEngine.Object.Destroy(bonus);
                 }

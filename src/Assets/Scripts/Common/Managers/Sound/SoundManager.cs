@@ -13,6 +13,7 @@ public class SoundManager : MonoBehaviour
     private List<AudioSource> _sounds = new List<AudioSource>();
     private List<AudioSource> _loops = new List<AudioSource>();
     private List<AudioSource> _paused = new List<AudioSource>();
+    private Dictionary<AudioSource, float> _volumes = new Dictionary<AudioSource, float>();
     private AudioSource _backSource;
     #endregion
 
@@ -38,6 +39,7 @@ public class SoundManager : MonoBehaviour
 
         source.clip = getClip(code);
         source.volume = soundVolume(volume);
+        _volumes[source] = volume;
         source.Play();
     }
 
@@ -49,12 +51,14 @@ public class SoundManager : MonoBehaviour
         source.volume = soundVolume(volume);
         source.Play();
         _loops.Add(source);
+        _volumes[source] = volume;
         return source;
     }
 
     public void StopLoop(AudioSource source)
     {
         _loops.Remove(source);
+        _volumes.Remove(source);
         Destroy(source);
     }
 
@@ -116,6 +120,7 @@ public class SoundManager : MonoBehaviour
         _sounds.Clear();
         _loops.Clear();
         _paused.Clear();
+        _volumes.Clear();
     }
 
     public void SetMusicVolume(float volume)
@@ -134,7 +139,7 @@ public class SoundManager : MonoBehaviour
 
         foreach (AudioSource source in _sounds.Concat(_loops))
         {
-            source.volume = volume;
+            source.volume = soundVolume(_volumes[source]);
         }
     }
     #endregion

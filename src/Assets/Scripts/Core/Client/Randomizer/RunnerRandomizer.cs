@@ -485,7 +485,7 @@ public class RunnerRandomizer
 				MainApp.Instance.StartCoroutine(syncWerewolfAndVibration());
 				break;
 			case Enumerators.RunnerHorrorElement.Witch:
-				MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.WitchAttack1,(int)Enumerators.SoundCode.WitchAttack3),1.0f);
+				MainApp.SoundManager.PlaySound((Enumerators.SoundCode)UnityEngine.Random.Range((int)Enumerators.SoundCode.WitchAttack1,(int)Enumerators.SoundCode.WitchAttack3 + 1),1.0f);
 				break;
 		}
 		

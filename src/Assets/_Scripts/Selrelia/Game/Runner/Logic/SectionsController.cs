@@ -154,6 +154,7 @@ public class SectionsController
             {
                 tmpObj = _sections[i].ObstacleInfoArr[0, line].Obstacle;
                 _sections[i].ObstacleInfoArr[0, line].Type = Enumerators.SectionObstacleType.None;
+                break;
             }
         }
 
